@@ -4,22 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using BigNumber;
 
-public enum EnemyType
-{
-    Enemy01,
-    Enemy02,
-    Enemy03,
-    Enemy04,
-    Enemy05,
-    Enemy06,
-    Enemy07,
-    Enemy08,
-    Enemy09,
-    Enemy10,
-    Enemy11,
-    Enemy12
-}
-
 public class Enemy : MonoBehaviourBase
 {
     public const string NAME_PLAYER_BULLET = "PlayerBullet";

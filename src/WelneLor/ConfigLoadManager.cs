@@ -22,8 +22,8 @@ namespace WelneLor
         public static PlayerConfigManager playerConfig=new PlayerConfigManager();
         public static LevelConfigManager levelConfig=new LevelConfigManager();
         public static GoldConfigManager goldConfig=new GoldConfigManager();
-        public static armsConfigManager armsConfigM=new WelneLor.armsConfigManager();
-        public static limitConfigManager limitConfigM=new WelneLor.limitConfigManager();
+        public static armsConfigManager armsConfigM=new armsConfigManager();
+        public static limitConfigManager limitConfigM=new limitConfigManager();
         public static StringConfigManager stringConfig=new StringConfigManager();
         public ConfigLoadManager()
         {
