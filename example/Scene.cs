@@ -29,11 +29,14 @@ public static class Scene
         (typeof(View_main), "viewFuWuQi", "bt_box bt_box_level text_box text_box_level text_box_level_lock text_property_lv"
             + " text_box_levelAbount bt_property_up text_wuqi_price bt_sell scroller group arrow view_bg_wuqi bg_tiao_wuqi sellObj box_level_abount"),
         (typeof(View_main), "text_property_lv", "text_property_count"),
+        (typeof(View_main), "sellObj", "text_wuqi_price bt_sell"),
+        (typeof(View_main), "box_level_abount", "text_box_levelAbount"),
         (typeof(View_over), "money_get_view", "text_money_count bt_money_get bt_money_close"),
         (typeof(View_money), "obj_first", "bt_close text_first"),
         (typeof(View_money), "obj_normal", "bt_close_ bt_get text_money text_time"),
         (typeof(View_getWuQi), "obj_goods", "icon_goods count_goods"),
         (typeof(View_getWuQi), "obj_box", "boxAnimator"),
+        (typeof(View_getWuQi), "obj_wuQi", "stars"),
     };
 
     private static readonly Type[] Managers =
@@ -144,6 +147,11 @@ public static class Scene
             Add<Text>(day.transform, "Text_count");
         }
         lottery.image_lottery.material = new Material { name = "grey" };
+        GameObject[] stars = ui.view_geWuQi.GetComponent<View_getWuQi>().stars;
+        for (int i = 0; i < stars.Length; i++)
+        {
+            stars[i].AddComponent<Text>().text = new string('*', i + 1);
+        }
         Child(ui.view_over.GetComponent<View_over>().text_timeMoney.transform, "icon");
 
         main.view_MeiRiShouYi.SetActive(false);
@@ -248,7 +256,8 @@ public static class Scene
             int k = 0;
             foreach (FieldInfo f in wuQi.GetType().GetFields().Where(f => f.FieldType == typeof(UbhShotCtrl)))
             {
-                Aim((UbhShotCtrl)f.GetValue(wuQi), 90 * (k++ % 4), n == 5 ? typeof(UbhHomingShot) : typeof(UbhBaseShot), shotBullet);
+                // The black hole drifts slowly, so it holds what it pulls in.
+                Aim((UbhShotCtrl)f.GetValue(wuQi), 90 * (k++ % 4), n == 5 ? typeof(UbhHomingShot) : typeof(UbhBaseShot), shotBullet).m_bulletSpeed = n == 6 ? 2 : 10;
             }
             if (wuQi.GetType().GetField("warningRange")?.GetValue(wuQi) is GameObject range)
             {
@@ -269,6 +278,11 @@ public static class Scene
 
         var cell = Add<WuQiCellView>(Root.transform, "WuQiCellView");
         Fill(cell, cell.transform);
+        cell.newTag.AddComponent<Text>().text = "NEW";
+        foreach (GameObject star in cell.stars)
+        {
+            star.AddComponent<Text>().text = "*";
+        }
         EngineHost.RegisterPrefab("WuQiCellView", cell.gameObject);
         return cell;
     }
@@ -338,6 +352,10 @@ public static class Scene
         {
             Fill(c, go.transform);
         }
+        if (c is Button_upgrade b)
+        {
+            b.obj_max.AddComponent<Text>().text = "MAX";
+        }
         return c;
     }
 
@@ -375,11 +393,12 @@ public static class Scene
         box.gameObject.AddComponent<Border>();
     }
 
-    private static void Aim(UbhShotCtrl p_ctrl, float p_z, Type p_shot, GameObject p_bullet)
+    private static UbhBaseShot Aim(UbhShotCtrl p_ctrl, float p_z, Type p_shot, GameObject p_bullet)
     {
         p_ctrl.transform.localEulerAngles = new Vector3(0, 0, p_z);
         var shot = (UbhBaseShot)Child(p_ctrl.transform, "shot").AddComponent(p_shot);
         shot.m_bulletPrefab = p_bullet;
         p_ctrl.m_shotList.Add(new UbhShotCtrl.ShotInfo { m_shotObj = shot });
+        return shot;
     }
 }

@@ -108,18 +108,25 @@ public class Player : MonoBehaviour
 
     public void RefreshBulletColor()
     {
-        SpriteRenderer bullet = shotCtrl.m_shotList[0].m_shotObj.m_bulletPrefab.GetComponent<SpriteRenderer>();
+        GameObject prefab = shotCtrl.m_shotList[0].m_shotObj.m_bulletPrefab;
+        Color color = Color.white;
         if (PropManager.Instance.ContainProp(PropType.HuoLi_QiangHua))
         {
-            bullet.color = Color.red;
+            color = Color.red;
         }
         else if (PropManager.Instance.ContainProp(PropType.DianShiChengJin))
         {
-            bullet.color = Color.yellow;
+            color = Color.yellow;
         }
-        else
+        prefab.GetComponent<SpriteRenderer>().color = color;
+        // Bullets made earlier wait in the plug-in's pool as clones and keep their own colour.
+        Transform pool = UbhObjectPool.instance.transform;
+        for (int i = 0; i < pool.childCount; i++)
         {
-            bullet.color = Color.white;
+            if (pool.GetChild(i).name == prefab.name + "(Clone)")
+            {
+                pool.GetChild(i).GetComponent<SpriteRenderer>().color = color;
+            }
         }
     }
 

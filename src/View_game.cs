@@ -28,6 +28,8 @@ public class View_game : MonoBehaviour
     {
         _instance = this;
         gameObject.SetActive(false);
+        prompt_boss.SetActive(false);
+        prompt_lastWave.SetActive(false);
         UGUIEventListener.Get(bt_set).onPointerClick += ClickSetCallback;
     }
 

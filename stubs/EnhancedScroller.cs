@@ -34,8 +34,8 @@ namespace EnhancedUI.EnhancedScroller
             foreach (EnhancedScrollerCellView cell in _activeCells)
             {
                 cell.gameObject.SetActive(false);
-                _recycledCells.Add(cell);
             }
+            _recycledCells.InsertRange(0, _activeCells);
             _activeCells.Clear();
             int count = Delegate.GetNumberOfCells(this);
             for (int i = 0; i < count; i++)

@@ -1,5 +1,7 @@
 // Stand-in for the Umeng analytics SDK: Analytics and GA calls only log themselves; JSONNode parses
 // and prints JSON through System.Text.Json.
+using System.Text.Encodings.Web;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using UnityEngine;
 
@@ -52,7 +54,7 @@ namespace Umeng
 
         public override string ToString()
         {
-            return _node == null ? "null" : _node.ToJsonString();
+            return _node == null ? "null" : _node.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
         }
     }
 }

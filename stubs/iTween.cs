@@ -1,5 +1,6 @@
-// Stand-in for the iTween tween plug-in: each tween sets its target value at once (shakes change nothing)
-// and, after its time in game seconds, sends "oncomplete" by name; the waiting runs on a hidden iTween component.
+// Stand-in for the iTween tween plug-in: each tween sets its target value at once (a scale only when its
+// time is over; shakes change nothing) and, after its time in game seconds, sends "oncomplete" by name;
+// the waiting runs on a hidden iTween component.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,8 +37,9 @@ public class iTween : MonoBehaviour
 
     public static void ScaleTo(GameObject target, Hashtable args)
     {
-        target.transform.localScale = (Vector3)args["scale"];
-        Complete(target, args);
+        // The scale is reached when the time is over: a shrinking laser still hits meanwhile.
+        Vector3 scale = (Vector3)args["scale"];
+        Complete(target, args, () => target.transform.localScale = scale);
     }
 
     public static void ScaleTo(GameObject target, Vector3 scale, float time)
@@ -106,9 +108,9 @@ public class iTween : MonoBehaviour
         }
     }
 
-    private static void Complete(GameObject target, Hashtable args)
+    private static void Complete(GameObject target, Hashtable args, Action done = null)
     {
-        if (args["oncomplete"] == null)
+        if (args["oncomplete"] == null && done == null)
         {
             return;
         }
@@ -123,12 +125,16 @@ public class iTween : MonoBehaviour
         }
         GameObject receiver = args["oncompletetarget"] as GameObject ?? target;
         float time = Convert.ToSingle(args["time"]) + Convert.ToSingle(args["delay"]);
-        tween.StartCoroutine(tween.SendLater(time, receiver, (string)args["oncomplete"]));
+        tween.StartCoroutine(tween.SendLater(time, receiver, (string)args["oncomplete"], done));
     }
 
-    private IEnumerator SendLater(float time, GameObject receiver, string message)
+    private IEnumerator SendLater(float time, GameObject receiver, string message, Action done)
     {
         yield return new WaitForSeconds(time);
-        receiver.SendMessage(message);
+        done?.Invoke();
+        if (message != null)
+        {
+            receiver.SendMessage(message);
+        }
     }
 }

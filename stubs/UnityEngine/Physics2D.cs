@@ -103,6 +103,8 @@ namespace UnityEngine
 
         private static bool Overlap(Collider2D a, Collider2D b)
         {
+            // A collider scaled to nothing in any direction has no shape and touches nothing.
+            if (a._half.x == 0 || a._half.y == 0 || b._half.x == 0 || b._half.y == 0) return false;
             var d = a._center - b._center;
             if (a is CircleCollider2D && b is CircleCollider2D)
             {
