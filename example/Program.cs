@@ -104,6 +104,16 @@ public static class Program
             : image != null && image.sprite != null ? "sprite " + image.sprite.name
             : "";
         string state = toggle != null ? (toggle.isOn ? "on" : "off") : p_go.GetComponent<IPointerClickHandler>() != null ? "click" : "";
+        if (p_go.GetComponent<Player>() != null)
+        {
+            what = "plane";
+        }
+        // Objects in the world (planes, enemies, floating scores) also tell where they are on the screen.
+        if ((what != "" || state != "") && !(p_go.transform is RectTransform))
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(p_go.transform.position);
+            state = (state + " at " + Math.Round(at.x) + " " + Math.Round(at.y)).Trim();
+        }
         if (what != "" || state != "")
         {
             Console.WriteLine(path + ": " + (what + " " + state).Trim());

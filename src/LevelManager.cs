@@ -175,7 +175,6 @@ public class LevelManager : MonoBehaviour
         leveling = false;
         StopCoroutine(CreateEnemy());
         StopAllCoroutines();
-        ClearLevel();
         UIMananger.Instance.view_game.SetActive(false);
         if (!jump)
         {
@@ -196,6 +195,8 @@ public class LevelManager : MonoBehaviour
             UIMananger.Instance.view_main.SetActive(true);
             PlayerManager.Instance.player.uiAnimation.SetInitPosition();
         }
+        // Cleared after the over view has read the progress: each enemy recycled here counts as a death.
+        ClearLevel();
     }
 
     public void CheckAllEnemyDeath()

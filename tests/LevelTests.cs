@@ -111,10 +111,19 @@ public class LevelTests : GameTest
         Assert.Equal("5", Text("UIMananger/view_revive/text_time"));
         Wait(6);
         Assert.Null(Find("UIMananger/view_revive"));
-        Assert.True(RunUntil(() => Find(Over + "level_fail/text_level_fail") != null, 3));
-
-        // Progress is the whole percent of the level's enemies (splits included) that died.
-        int progress = 100 * LevelManager.Instance.enemy_count_death / LevelManager.Instance.level_enemy_count_total;
+        // Progress is the whole percent of the level's enemies (splits included) that died; the
+        // enemies still flying when the level ends are not counted as killed.
+        int progress = 0;
+        Assert.True(RunUntil(() =>
+        {
+            if (Find(Over + "level_fail/text_level_fail") != null)
+            {
+                return true;
+            }
+            progress = 100 * LevelManager.Instance.enemy_count_death / LevelManager.Instance.level_enemy_count_total;
+            return false;
+        }, 3));
+        Assert.True(LevelManager.Instance.levelProgress > progress);
         Assert.Equal((100 - progress) + "% left", Text(Over + "level_fail/text_level_fail"));
         Assert.Equal(1 - progress / 100f, Find(Over + "prograssBar").GetComponent<Image>().fillAmount, 3);
         Assert.Null(Find(Over + "level_win/text_level_win"));
