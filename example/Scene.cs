@@ -153,6 +153,9 @@ public static class Scene
             stars[i].AddComponent<Text>().text = new string('*', i + 1);
         }
         Child(ui.view_over.GetComponent<View_over>().text_timeMoney.transform, "icon");
+        var game = ui.view_game.GetComponent<View_game>();
+        game.prompt_lastWave.AddComponent<Text>().text = "LAST WAVE";
+        game.prompt_boss.AddComponent<Text>().text = "BOSS";
 
         main.view_MeiRiShouYi.SetActive(false);
         var gold = Get<GoldAnimation>();
