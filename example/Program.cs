@@ -68,7 +68,7 @@ public static class Program
     }
 
     // Each active object that shows a text or a sprite or takes clicks, by path, with what it shows.
-    private static void Show()
+    public static void Show()
     {
         Console.WriteLine("--- screen");
         foreach (GameObject root in EngineHost.Roots)
@@ -108,7 +108,11 @@ public static class Program
         {
             what = "plane";
         }
-        // Objects in the world (planes, enemies, floating scores) also tell where they are on the screen.
+        if (p_go.GetComponent<Prop>() != null)
+        {
+            what = "prop " + p_go.GetComponent<Prop>().type;
+        }
+        // Objects in the world (planes, props, enemies, floating scores) also tell where they are on the screen.
         if ((what != "" || state != "") && !(p_go.transform is RectTransform))
         {
             Vector3 at = Camera.main.WorldToScreenPoint(p_go.transform.position);

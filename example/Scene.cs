@@ -129,6 +129,10 @@ public static class Scene
             }
         }
         var main = ui.view_main.GetComponent<View_main>();
+        var tabs = Add<ToggleGroup>(main.transform, "tabs");
+        tabs.allowSwitchOff = true;
+        main.bt_plane.group = tabs;
+        main.bt_wuQi.group = tabs;
         var lottery = ui.view_lottery.GetComponent<View_lottery>();
         var teachBt = ui.view_teach_bt.GetComponent<View_teach_bt>();
         teachBt.teach_bts = new[] { main.bt_plane.transform, main.bt_atk_up.transform, main.bt_wuQi.transform, main.bt_box.transform, main.bt_lottery.transform, lottery.bt_lottery_free.transform };

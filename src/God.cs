@@ -70,8 +70,8 @@ public class God : MonoBehaviour
     {
         Time.timeScale = 0f;
         yield return new WaitForSecondsRealtime(0.05f);
-        // A view that stopped time meanwhile keeps it stopped; the teach page stops it by itself a moment later.
-        if (!UIMananger.Instance.view_set.activeSelf && !UIMananger.Instance.view_revive.activeSelf)
+        // A view that stopped time meanwhile (settings, revive, teach page) keeps it stopped.
+        if (!UIMananger.Instance.view_set.activeSelf && !UIMananger.Instance.view_revive.activeSelf && !UIMananger.Instance.view_teach.activeSelf)
         {
             Time.timeScale = 1f;
         }

@@ -175,7 +175,6 @@ public class LevelManager : MonoBehaviour
         leveling = false;
         StopCoroutine(CreateEnemy());
         StopAllCoroutines();
-        UIMananger.Instance.view_game.SetActive(false);
         if (!jump)
         {
             if (p_win)
@@ -197,6 +196,7 @@ public class LevelManager : MonoBehaviour
         }
         // Cleared after the over view has read the progress: each enemy recycled here counts as a death.
         ClearLevel();
+        UIMananger.Instance.view_game.SetActive(false);
     }
 
     public void CheckAllEnemyDeath()

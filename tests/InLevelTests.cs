@@ -76,6 +76,9 @@ public class InLevelTests : GameTest
     public void PickedUpPropShowsItsTimerAndDoublesTheAttack()
     {
         StartLevel(1, 3);
+        PropManager.Instance.Create(PropType.ShotSpeed_FanBei, new Vector3(0, 5, 0));
+        Program.Show();
+        Assert.Contains("PropManager/Prop002: prop ShotSpeed_FanBei at 540 1460", Log);
         Pick(PropType.HuoLi_QiangHua);
         Assert.Equal("10", Text(Buff + "0/texts_0"));
         Enemy target = Make(EnemyType.Enemy01, 0, 1, 5);

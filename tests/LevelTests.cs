@@ -100,13 +100,17 @@ public class LevelTests : GameTest
     {
         Launch();
         StartLevel();
-        // Untouchable until some gold is earned.
+        // Untouchable until the first of the three waves is dead: the plane is hit in the second.
         GameObject body = PlayerManager.Instance.player.hpBody;
         body.SetActive(false);
-        Assert.True(RunUntil(() => Text("UIMananger/view_game/text_gold") != "0", 30));
+        Assert.True(RunUntil(() => Text("UIMananger/view_game/text_gold") != "0" && EnemyManager.Instance.activeEnemyCount == 0, 60));
         body.SetActive(true);
         Assert.True(RunUntil(() => Find("UIMananger/view_teach/teachs_2") != null, 30));
         Wait(0.5f);
+        // A kill's hit-stop that ends behind the open teach page leaves the game stopped.
+        God.Instance.PauseAnimation();
+        Wait(0.2f);
+        Assert.Equal(0f, Time.timeScale);
         Click("UIMananger/view_teach/bt");
         Assert.Equal("5", Text("UIMananger/view_revive/text_time"));
         Wait(6);
@@ -136,7 +140,11 @@ public class LevelTests : GameTest
         Assert.Equal((3 * gold).ToString(), Text(Over + "text_gold_double"));
         Click(Over + "bt_get_double");
         Assert.Contains("AdService.ShowRewardedVideo rewardVideo_overView", Log);
-        Assert.Equal((500 + 3 * gold).ToString(), Text("UIMananger/view_main/text_gold_count"));
+        Assert.Equal(God.Instance.BigIntToString(500 + 3 * gold), Text("UIMananger/view_main/text_gold_count"));
+
+        // The next level shows no prompt left over from the lost one.
+        StartLevel();
+        Assert.Null(Find("UIMananger/view_game/prompt_lastWave"));
     }
 
     [Fact]

@@ -68,6 +68,21 @@ public class MainViewTests : GameTest
     }
 
     [Fact]
+    public void PlaneAndWeaponTabsOpenOneAtATime()
+    {
+        Open("bt_wuQi");
+        Click(M + "bt_plane");
+        Assert.True(Shown(M + "viewPlane") && !Shown(M + "viewFuWuQi"));
+        Assert.False(Find(M + "bt_wuQi").GetComponent<Toggle>().isOn);
+
+        Click(M + "bt_wuQi");
+        Assert.True(Shown(M + "viewFuWuQi") && !Shown(M + "viewPlane"));
+        Assert.False(Find(M + "bt_plane").GetComponent<Toggle>().isOn);
+        Click(M + "bt_wuQi");
+        Assert.False(Shown(M + "viewFuWuQi"));
+    }
+
+    [Fact]
     public void WeaponsAreListedSelectedUpgradedAndSold()
     {
         Open();
