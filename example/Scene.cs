@@ -263,8 +263,16 @@ public static class Scene
             int k = 0;
             foreach (FieldInfo f in wuQi.GetType().GetFields().Where(f => f.FieldType == typeof(UbhShotCtrl)))
             {
+                var ctrl = (UbhShotCtrl)f.GetValue(wuQi);
+                // WuQi003's guns sit two on each of its turning planes and loop their shots.
+                if (wuQi is WuQi003 planes)
+                {
+                    ctrl.transform.SetParent(planes.wuqis[k % 4], false);
+                    ctrl.m_loop = true;
+                }
                 // The black hole drifts slowly, so it holds what it pulls in.
-                Aim((UbhShotCtrl)f.GetValue(wuQi), 90 * (k++ % 4), n == 5 ? typeof(UbhHomingShot) : typeof(UbhBaseShot), shotBullet).m_bulletSpeed = n == 6 ? 2 : 10;
+                Aim(ctrl, wuQi is WuQi003 ? 0 : 90 * (k % 4), n == 5 ? typeof(UbhHomingShot) : typeof(UbhBaseShot), shotBullet).m_bulletSpeed = n == 6 ? 2 : 10;
+                k++;
             }
             if (wuQi.GetType().GetField("warningRange")?.GetValue(wuQi) is GameObject range)
             {

@@ -1,4 +1,4 @@
-// Stand-in for the Uni Bullet Hell plug-in: shot controllers fire their shots in turn, shots take bullets
+// Stand-in for the Uni Bullet Hell plug-in: shot controllers fire their shots in turn (again and again while looped), shots take bullets
 // from a pool and send them along their up direction (homing shots' bullets steer to a target).
 using System;
 using System.Collections;
@@ -15,6 +15,7 @@ public class UbhShotCtrl : MonoBehaviour
     }
 
     public List<ShotInfo> m_shotList = new List<ShotInfo>();
+    public bool m_loop;
 
     private Coroutine _routine;
 
@@ -35,11 +36,15 @@ public class UbhShotCtrl : MonoBehaviour
 
     private IEnumerator ShotRoutine()
     {
-        foreach (ShotInfo info in m_shotList)
+        do
         {
-            info.m_shotObj.Shot();
-            yield return new WaitForSeconds(info.m_afterDelay);
+            foreach (ShotInfo info in m_shotList)
+            {
+                info.m_shotObj.Shot();
+                yield return new WaitForSeconds(info.m_afterDelay);
+            }
         }
+        while (m_loop);
     }
 }
 

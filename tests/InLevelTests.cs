@@ -210,6 +210,9 @@ public class InLevelTests : GameTest
         Assert.InRange(Hits(1, 32, 4), 13, 15);
         Assert.Equal(2, Hits(3, 1, 11, -7.5f, 0));
         Assert.Equal(3, Hits(3, 32, 8, -7.5f, 0));
+        // Type 2's eight guns fire again and again during their 10 s, faster when stronger.
+        Assert.InRange(Hits(2, 1, 10), 24, 40);
+        Assert.InRange(Hits(2, 32, 10), 150, 200);
     }
 
     [Fact]
@@ -235,9 +238,11 @@ public class InLevelTests : GameTest
 
         Armed(2);
         Make(EnemyType.Enemy01, -3.5f, -0.5f);
-        Make(EnemyType.Enemy01, 2.5f, -0.5f);
+        Enemy aimed = Make(EnemyType.Enemy01, 2.5f, -0.5f);
         Wait(7);
         Assert.All(PlayerManager.Instance.GetComponentInChildren<WuQi003>().wuqis, t => Assert.Equal(315, t.eulerAngles.z, 1));
+        // The guns turn with the planes.
+        Assert.True(Lost(aimed) > 0);
     }
 
     [Fact]
@@ -318,6 +323,17 @@ public class InLevelTests : GameTest
         Enemy chaser = Make(EnemyType.Enemy10, 2, -1, 3, 1000, Vector3.up);
         Wait(0.3f);
         Assert.True(chaser.transform.position.y < -1);
+
+        // Three stars that join in a ring: the parent that would close it is refused.
+        Enemy[] ring = { Make(EnemyType.Enemy09, -4, -7), Make(EnemyType.Enemy09, 0, -7), Make(EnemyType.Enemy09, 4, -7) };
+        Wait(2.1f);
+        for (int i = 0; i < 3; i++)
+        {
+            ring[i * 2 % 3].gameObject.SendMessage("StarPoint01TrigggerEnter", ring[(i * 2 + 1) % 3].transform.Find("Enemy").GetComponent<Collider2D>());
+        }
+        EngineHost.Step();
+        Assert.Same(ring[2].transform, ring[0].transform.parent);
+        Assert.Null(ring[2].transform.parent);
     }
 
     [Fact]

@@ -114,6 +114,9 @@ public class MainViewTests : GameTest
         Assert.Equal(2, Data.FUWUQI_POOL.Single().PROPERTY_TYPE);
         Assert.False(Shown(cell + "toggle") || Shown(W + "sellObj/bt_sell"));
         Assert.IsType<WuQi003>(PlayerManager.Instance.GetComponentInChildren<WuQi>());
+        // Its first volley finds the planes' rest angles recorded by its clip.
+        Wait(7);
+        Assert.DoesNotContain("Exception", Log);
     }
 
     [Fact]

@@ -144,7 +144,7 @@ namespace UnityEngine
             bool old = GetBool(name);
             _bools[name] = value;
             if (value && !old && enabled && gameObject.activeInHierarchy) _clipTime = 0;
-            else if (!value) Stop();
+            else if (!value && old) Stop();
         }
 
         public void Play(string stateName) { _state = stateName; }

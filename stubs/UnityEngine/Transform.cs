@@ -41,6 +41,8 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (ReferenceEquals(p, _parent)) return;
+            // A transform can't go under itself or one of its own children: the hierarchy stays as it was.
+            for (var a = p; a != null; a = a._parent) if (a == this) return;
             var go = gameObject;
             bool was = go.activeInHierarchy;
             Vector3 pos = position, scale = lossyScale;
