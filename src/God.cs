@@ -18,19 +18,13 @@ public class God : MonoBehaviour
     public Vector3 MIN_WORLD, MAX_WORLD;
     public bool shakeing;
 
-    private static bool _configLoaded;
     private float _shakeTime;
     private readonly string[] _units = { "K", "M", "B", "T" };
 
     void Awake()
     {
         _instance = this;
-        // The tables are static and outlive a scene: a second scene in the same process keeps them.
-        if (!_configLoaded)
-        {
-            ConfigLoadManager.LoadLocalConfig();
-            _configLoaded = true;
-        }
+        ConfigLoadManager.LoadLocalConfig();
         MIN_WORLD = Camera.main.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
         MAX_WORLD = Camera.main.ViewportToWorldPoint(new Vector3(1f, 1f, 0f));
         MIN_WORLD.z = 0f;

@@ -4,6 +4,7 @@
  */
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,6 +26,11 @@ public abstract class GameTest : IDisposable
     protected void Launch(int p_seed = 1)
     {
         EngineHost.Reset();
+        // Each launch loads the tables into fresh managers, as a new process of the game does.
+        foreach (FieldInfo f in typeof(WelneLor.ConfigLoadManager).GetFields(BindingFlags.Public | BindingFlags.Static))
+        {
+            f.SetValue(null, Activator.CreateInstance(f.FieldType));
+        }
         EngineHost.DataPath = dataPath;
         UnityEngine.Random.InitState(p_seed);
         Scene.Build();

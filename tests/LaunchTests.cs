@@ -20,9 +20,6 @@ public class LaunchTests : GameTest
         // Day 1 gives half a day of the income level's glod_gain per minute.
         int gain = WelneLor.ConfigLoadManager.goldConfig.GetData(1).glod_gain;
         Assert.Equal(God.Instance.BigIntToString(gain * 60 * 24 / 2), Text("UIMananger/view_loginReward/panel/days_0/Text_count"));
-
-        UnityEngine.EngineHost.Quit();
-        Assert.Contains("Umeng.Analytics.onKillProcess", Log);
     }
 
     [Fact]

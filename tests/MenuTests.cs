@@ -148,7 +148,7 @@ public class MenuTests : GameTest
             Click("UIMananger/view_set/panel/removeAd");
             Assert.Contains("<REMOVE_ADS>1<", SavedGame);
             Assert.Null(Find("UIMananger/view_set/panel/removeAd"));
-            Assert.Contains("AppsFlyer.trackRichEvent af_purchase", Log);
+            Assert.Contains("AppsFlyer.trackRichEvent af_purchase af_currency=USD af_revenue=1.99 af_quantity=1", Log);
 
             Relaunch(d => d.REMOVE_ADS = 0);
             Click(Main + "bt_set");

@@ -41,9 +41,6 @@ public class SdkTests : GameTest
         GameSdksManager.FBLogin((p_ok, p_id) => { loggedIn = p_ok; id = p_id; });
         Assert.False(loggedIn);
         Assert.Null(id);
-
-        GameSdksManager.SendPurchaseEvent("0.99");
-        Assert.Contains("AppsFlyer.trackRichEvent af_purchase af_currency=USD af_revenue=0.99 af_quantity=1", Log);
     }
 
     [Fact]
@@ -126,13 +123,20 @@ public class SdkTests : GameTest
     [Fact]
     public void ABadNumberDropsItsRowAndAMissingAttributeKeepsTheDefault()
     {
-        Config_Example2Manager example2 = new Config_Example2Manager();
-        example2.LoadData();
-        Assert.Equal(new[] { 1, 2, 4 }, example2.dict.Keys);
-        Assert.Contains("Config_Example2 error", Log);
-        Assert.Contains("'three'", Log);
-        Assert.Equal("fourth", example2.GetData(4).name);
-        Assert.Equal(0, example2.GetData(4).level);
+        List<LoaderTestRow> rows = WelneLor.ConfigLoadManager.Load<LoaderTestRow>();
+        Assert.Equal(new[] { 1, 3 }, rows.Select(r => r.id));
+        Assert.Contains("LoaderTestRow error", Log);
+        Assert.Contains("'two'", Log);
+        Assert.Equal("third", rows[1].name);
+        Assert.Equal(0, rows[1].level);
         Assert.Contains("the field [level] is null !!!", Log);
     }
+}
+
+// A row type of the tests' own, read from tests/Resources/Config/LoaderTestRow.xml.
+public class LoaderTestRow
+{
+    public int id;
+    public string name;
+    public int level;
 }
