@@ -16,7 +16,6 @@ namespace BigNumber
         public static BigInteger operator -(BigInteger a, BigInteger b) { return new BigInteger(a._value - b._value); }
         public static BigInteger operator *(BigInteger a, BigInteger b) { return new BigInteger(a._value * b._value); }
         public static BigInteger operator /(BigInteger a, BigInteger b) { return new BigInteger(a._value / b._value); }
-        public static BigInteger operator %(BigInteger a, BigInteger b) { return new BigInteger(a._value % b._value); }
         public static bool operator <(BigInteger a, BigInteger b) { return a._value < b._value; }
         public static bool operator >(BigInteger a, BigInteger b) { return a._value > b._value; }
         public static bool operator <=(BigInteger a, BigInteger b) { return a._value <= b._value; }

@@ -16,7 +16,6 @@ namespace EnhancedUI.EnhancedScroller
     public class EnhancedScrollerCellView : MonoBehaviour
     {
         public string cellIdentifier;
-        public int cellIndex;
         public int dataIndex;
     }
 
@@ -42,7 +41,6 @@ namespace EnhancedUI.EnhancedScroller
             {
                 EnhancedScrollerCellView cell = Delegate.GetCellView(this, i, i);
                 cell.dataIndex = i;
-                cell.cellIndex = i;
                 cell.transform.SetParent(transform);
                 cell.gameObject.SetActive(true);
                 _activeCells.Add(cell);

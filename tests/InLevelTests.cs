@@ -142,7 +142,7 @@ public class InLevelTests : GameTest
     public void EnemyPropsSpeedThemUpAndEnlargeThem()
     {
         QuietLevel();
-        Enemy enemy = Make(EnemyType.Enemy01, -3, -6, 3, 1, Vector3.right);
+        Enemy enemy = Make(EnemyType.Enemy01, -3, -6, 3, 1, new Vector3(1, 0, 0));
         Pick(PropType.DiRenJiaSu);
         Pick(PropType.EnemyBodyx2);
         float x = enemy.transform.position.x;
@@ -219,7 +219,7 @@ public class InLevelTests : GameTest
     public void SpecialWeaponsPushPullHomeAndTurn()
     {
         Armed(6);
-        Enemy pushed = Make(EnemyType.Enemy01, 3, -3, 3, 100000, Vector3.left);
+        Enemy pushed = Make(EnemyType.Enemy01, 3, -3, 3, 100000, new Vector3(-1, 0, 0));
         Wait(3);
         Assert.True(pushed.transform.position.x > 3);
         Assert.Equal(0, Lost(pushed));
@@ -309,7 +309,7 @@ public class InLevelTests : GameTest
         EngineHost.SetFinger(false, screen);
 
         Enemy star = Make(EnemyType.Enemy09, -4, 5);
-        Enemy joined = Make(EnemyType.Enemy01, 4.5f, 5, 1, 1000, Vector3.left);
+        Enemy joined = Make(EnemyType.Enemy01, 4.5f, 5, 1, 1000, new Vector3(-1, 0, 0));
         Enemy bomb = Make(EnemyType.Enemy08, -3, 8, 1, 10);
         bomb.Hurt(10);
         EngineHost.Step();
@@ -329,7 +329,7 @@ public class InLevelTests : GameTest
         Wait(2.1f);
         for (int i = 0; i < 3; i++)
         {
-            ring[i * 2 % 3].gameObject.SendMessage("StarPoint01TrigggerEnter", ring[(i * 2 + 1) % 3].transform.Find("Enemy").GetComponent<Collider2D>());
+            Trigger2DEventListener.Get(ring[i * 2 % 3].transform.Find("p/ornament/startPoint01").gameObject).mTriggerEnter(ring[(i * 2 + 1) % 3].transform.Find("Enemy").GetComponent<Collider2D>());
         }
         EngineHost.Step();
         Assert.Same(ring[2].transform, ring[0].transform.parent);

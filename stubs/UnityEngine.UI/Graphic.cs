@@ -6,8 +6,6 @@ namespace UnityEngine.UI
         private static Material _defaultMaterial;
         private Material _material;
 
-        public Color color { get; set; } = Color.white;
-
         // Like Unity, a graphic without its own material shows one shared default material.
         public Material material
         {

@@ -11,18 +11,7 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
     }
 
-    public class Button : Selectable, IPointerClickHandler
-    {
-        public UnityEvent onClick { get; set; } = new UnityEvent();
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (interactable)
-            {
-                onClick.Invoke();
-            }
-        }
-    }
+    public class Button : Selectable { }
 
     public class Toggle : Selectable, IPointerClickHandler
     {

@@ -24,14 +24,11 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
-        public Material material { get; set; }
         public int sortingOrder { get; set; }
     }
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
@@ -89,23 +86,12 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        private bool _playing;
-        private double _end;
-
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public bool mute { get; set; }
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get { return _playing && (loop || Time._time < _end); } }
 
-        public void Play()
-        {
-            _playing = true;
-            _end = Time._time + (clip == null ? 0 : clip.length);
-        }
-
-        public void Stop() { _playing = false; }
+        public void Play() { }
     }
 
     public class RuntimeAnimatorController : Object

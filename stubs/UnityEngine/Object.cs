@@ -82,7 +82,6 @@ namespace UnityEngine
         }
 
         public Component GetComponent(Type type) { return _components.FirstOrDefault(type.IsInstanceOfType); }
-        public T[] GetComponents<T>() { return _components.OfType<T>().ToArray(); }
 
         public T GetComponentInChildren<T>()
         {
@@ -148,28 +147,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour m && !m._destroyed) EngineHost.Send(m, methodName, value, hasArg);
             }
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (var r in EngineHost.Roots)
-            {
-                var g = Find(r, name);
-                if (g != null) return g;
-            }
-            return null;
-        }
-
-        private static GameObject Find(GameObject g, string name)
-        {
-            if (!g._activeSelf) return null;
-            if (g.name == name) return g;
-            foreach (var t in g.transform._children)
-            {
-                var f = Find(t.gameObject, name);
-                if (f != null) return f;
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -182,7 +159,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
     }
@@ -204,7 +180,4 @@ namespace UnityEngine
 
         internal virtual void EnabledChanged() { }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
         internal Rigidbody2D _body;
         internal Vector2 _center, _half;
 
@@ -38,11 +37,7 @@ namespace UnityEngine
         }
     }
 
-    public class Rigidbody2D : Component
-    {
-        public bool isKinematic;
-        public float gravityScale = 1;
-    }
+    public class Rigidbody2D : Component { }
 
     public class Collider : Component { }
 

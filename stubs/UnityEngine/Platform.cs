@@ -19,9 +19,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get { return _delta; } }
         public static float unscaledDeltaTime { get { return 1 / 30f; } }
-        public static float time { get { return (float)_time; } }
-        public static float unscaledTime { get { return (float)_unscaled; } }
-        public static float realtimeSinceStartup { get { return (float)_unscaled; } }
 
         internal static void Advance()
         {
@@ -42,13 +39,11 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static bool _finger, _down, _was;
+        private static bool _finger, _down;
 
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetMouseButton(int button) { return button == 0 && _down; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && _down && !_was; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !_down && _was; }
 
         internal static void Set(bool down, Vector3 position)
         {
@@ -58,13 +53,12 @@ namespace UnityEngine
 
         internal static void Advance()
         {
-            _was = _down;
             _down = _finger;
         }
 
         internal static void Reset()
         {
-            _finger = _down = _was = false;
+            _finger = _down = false;
             mousePosition = Vector3.zero;
         }
     }
@@ -101,22 +95,20 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        private static Dictionary<string, object> _values;
+        private static Dictionary<string, int> _values;
 
         private static string FilePath { get { return Path.Combine(EngineHost.DataPath, "PlayerPrefs.txt"); } }
 
-        private static Dictionary<string, object> Values
+        private static Dictionary<string, int> Values
         {
             get
             {
                 if (_values != null) return _values;
-                _values = new Dictionary<string, object>();
+                _values = new Dictionary<string, int>();
                 if (!File.Exists(FilePath)) return _values;
-                foreach (var p in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 3))
+                foreach (var p in File.ReadAllLines(FilePath).Select(l => l.Split('\t')).Where(p => p.Length == 2))
                 {
-                    string v = Uri.UnescapeDataString(p[2]);
-                    _values[Uri.UnescapeDataString(p[0])] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                        : p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                    _values[Uri.UnescapeDataString(p[0])] = int.Parse(p[1], CultureInfo.InvariantCulture);
                 }
                 return _values;
             }
@@ -124,45 +116,25 @@ namespace UnityEngine
 
         internal static void Unload() { _values = null; }
 
-        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-        public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
-
-        private static void Set(string key, object value)
+        public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
+        public static void SetInt(string key, int value)
         {
             Values[key] = value;
             Save();
         }
 
-        public static void Save()
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+
+        private static void Save()
         {
             Directory.CreateDirectory(EngineHost.DataPath);
-            File.WriteAllLines(FilePath, Values.Select(kv => Uri.EscapeDataString(kv.Key) + "\t"
-                + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t"
-                + Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
+            File.WriteAllLines(FilePath, Values.Select(kv => Uri.EscapeDataString(kv.Key) + "\t" + kv.Value.ToString(CultureInfo.InvariantCulture)));
         }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
     }
 

@@ -25,12 +25,10 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles { get { return new Vector3(0, 0, Norm(_localZ)); } set { _localZ = value.z; } }
         public Vector3 eulerAngles { get { return new Vector3(0, 0, Norm(Z)); } set { _localZ = value.z - (_parent == null ? 0 : _parent.Z); } }
-        public Quaternion localRotation { get { return Quaternion.Euler(0, 0, _localZ); } set { _localZ = value.eulerAngles.z; } }
         public Quaternion rotation { get { return Quaternion.Euler(0, 0, Z); } set { eulerAngles = value.eulerAngles; } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
         public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
         public Vector3 up { get { return Rot(Z, Vector3.up); } }
-        public Vector3 right { get { return Rot(Z, Vector3.right); } }
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
         public int childCount { get { return _children.Count; } }
