@@ -1,5 +1,6 @@
-// Stand-in for the Uni Bullet Hell plug-in: shot controllers fire their shots in turn (again and again while looped), shots take bullets
-// from a pool and send them along their up direction (homing shots' bullets steer to a target).
+// Stand-in for the Uni Bullet Hell plug-in: shot controllers fire their shots in turn (again and again
+// while looped), shots take bullets from a pool and send them along their up direction (homing shots'
+// bullets steer to a target).
 using System;
 using System.Collections;
 using System.Collections.Generic;
