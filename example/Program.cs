@@ -108,9 +108,10 @@ public static class Program
         {
             what = "plane";
         }
-        if (p_go.GetComponent<Prop>() != null)
+        Prop prop = p_go.GetComponent<Prop>();
+        if (prop != null)
         {
-            what = "prop " + p_go.GetComponent<Prop>().type;
+            what = "prop " + prop.type;
         }
         // Objects in the world (planes, props, enemies, floating scores) also tell where they are on the screen.
         if ((what != "" || state != "") && !(p_go.transform is RectTransform))
