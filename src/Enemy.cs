@@ -216,9 +216,9 @@ public class Enemy : MonoBehaviourBase
             }
             if (_type == EnemyType.Enemy05)
             {
-                EnemyManager.Instance.CreateBuffLine(transform, _player.hpBody.transform, _warningDistance);
                 if (_player != null)
                 {
+                    EnemyManager.Instance.CreateBuffLine(transform, _player.hpBody.transform, _warningDistance);
                     _player.AddSpeedLimit(this);
                 }
             }
@@ -379,14 +379,14 @@ public class Enemy : MonoBehaviourBase
     {
         while (true)
         {
-            _tempSpeed = _moveSpeed;
+            _tempSpeed = _moveSpeedRecord;
             _tempRotSpeed = _rotSpeedA;
-            _moveSpeed = _moveSpeed * 2;
+            _moveSpeed = _moveSpeedRecord = _tempSpeed * 2;
             _rotSpeedA = _rotSpeedA * 5;
 
             yield return new WaitForSeconds(3);
 
-            _moveSpeed = _tempSpeed;
+            _moveSpeed = _moveSpeedRecord = _tempSpeed;
             _rotSpeedA = _tempRotSpeed;
 
             yield return new WaitForSeconds(2);

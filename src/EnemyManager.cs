@@ -107,6 +107,7 @@ public class EnemyManager : MonoBehaviour
             _tempEnemy.transform.position = p_pos;
             _tempEnemy.gameObject.SetActive(true);
             _tempEnemy.Set(p_type, p_bigLv, p_hp, p_direction, _orderInLayer);
+            _orderInLayer += 3;
             _enemysCache.Add(_tempEnemy);
             _tempEnemy = null;
         }

@@ -175,6 +175,8 @@ public class LevelManager : MonoBehaviour
         leveling = false;
         StopCoroutine(CreateEnemy());
         StopAllCoroutines();
+        // The death check that Start runs goes on for the next level.
+        StartCoroutine(Start());
         if (!jump)
         {
             if (p_win)
@@ -341,7 +343,7 @@ public class LevelManager : MonoBehaviour
 
     private void ResetEnemyCreateTarget()
     {
-        int p_count = _enemy_init_pool.Count / _levelConfig.Number;
+        int p_count = Mathf.Max(1, _enemy_init_pool.Count / _levelConfig.Number);
         _enemyCreateTargetIndex += p_count;
         if (_enemyCreateTargetIndex >= _enemy_init_pool.Count || _enemyCreateTargetIndex + p_count >= _enemy_init_pool.Count)
         {

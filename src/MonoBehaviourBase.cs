@@ -8,7 +8,7 @@ public class MonoBehaviourBase : MonoBehaviour
 {
     protected void CSharpToJava(string p_method, params object[] p_objs)
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
         {
             jo.Call(p_method, p_objs);

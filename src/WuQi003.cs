@@ -99,6 +99,10 @@ public class WuQi003 : WuQi {
 			shotCtrl02.StopShotRoutine ();
 			shotCtrl03.StopShotRoutine ();
 			shotCtrl04.StopShotRoutine ();
+            shotCtrl05.StopShotRoutine();
+            shotCtrl06.StopShotRoutine();
+            shotCtrl07.StopShotRoutine();
+            shotCtrl08.StopShotRoutine();
 
 			m_animator.SetBool(NAME_ANIMATOR_ACTIVE, false);
 
@@ -185,7 +189,7 @@ public class WuQi003 : WuQi {
 					}
 				}
 
-				if (_target == null) {
+				if (_target == null && wuqisEuler != null) {
 					for (int i = 0; i < wuqis.Length; i++) {
 						iTween.RotateUpdate (wuqis [i].gameObject, wuqisEuler [i], 0.2f);
 					}

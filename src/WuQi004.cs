@@ -21,7 +21,8 @@ public class WuQi004 : WuQi {
 			shotCD = 2.5f;
 			_size = 1f;
 		} else if (powLv >= 24) {
-			_size = 3f;
+			shotCD = 3f;
+			_size = 0.8f;
 		}else if (powLv >= 16) {
 			shotCD = 3.5f;
 			_size = 0.6f;

@@ -43,6 +43,8 @@ public class WuQi006 : WuQi {
 
 			shotCtrl01.StopShotRoutine ();
 			shotCtrl02.StopShotRoutine ();
+			shotCtrl03.StopShotRoutine ();
+			shotCtrl04.StopShotRoutine ();
 		}
 	}
 

@@ -19,7 +19,7 @@ public class WuQiBullet006 : MonoBehaviour {
 			_enemys [i].blackHole = null;
 		}
 		_enemys.Clear ();
-		StopCoroutine (UpdateAI ());
+		StopAllCoroutines ();
 	}
 
 	IEnumerator UpdateAI() {
@@ -47,7 +47,7 @@ public class WuQiBullet006 : MonoBehaviour {
 		}
 	}
 
-	void OnTriggerEnter(Collider c) {
+	void OnTriggerExit2D(Collider2D c) {
 		if (c.name.Contains ("Enemy")) {
 			Enemy enemy = c.transform.GetComponentInParent<Enemy>();
 			if (enemy != null){

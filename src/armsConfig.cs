@@ -32,6 +32,8 @@ public class armsConfig
 	public string firepower_expend6;
 	public string strength7;
 	public string strength_expend7;
+	public string firepower7;
+	public string firepower_expend7;
 	public string strength8;
 	public string strength_expend8;
 	public string firepower8;

@@ -76,7 +76,7 @@ public class View_revive : MonoBehaviour
 
     private void AdCloseCallback(string scene, string name, bool award)
     {
-        if (award)
+        if (award && gameObject.activeSelf)
         {
             gameObject.SetActive(false);
             LevelManager.Instance.Revive();

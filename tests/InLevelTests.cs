@@ -210,9 +210,14 @@ public class InLevelTests : GameTest
         Assert.InRange(Hits(1, 32, 4), 13, 15);
         Assert.Equal(2, Hits(3, 1, 11, -7.5f, 0));
         Assert.Equal(3, Hits(3, 32, 8, -7.5f, 0));
+        Assert.Equal(2, Hits(3, 24, 8, -7.5f, 0));
         // Type 2's eight guns fire again and again during their 10 s, faster when stronger.
         Assert.InRange(Hits(2, 1, 10), 24, 40);
         Assert.InRange(Hits(2, 32, 10), 150, 200);
+        // Turned off, none of the eight guns fires on.
+        PlayerManager.Instance.SetShot_wuQi(false);
+        Wait(1);
+        Assert.Equal(0, Hits(Make(EnemyType.Enemy01, 0, 2), 3, 5));
     }
 
     [Fact]
@@ -222,7 +227,7 @@ public class InLevelTests : GameTest
         Enemy pushed = Make(EnemyType.Enemy01, 3, -3, 3, 100000, new Vector3(-1, 0, 0));
         Wait(3);
         Assert.True(pushed.transform.position.x > 3);
-        Assert.Equal(0, Lost(pushed));
+        Assert.True(Lost(pushed) > 0 && Lost(pushed) % 5 == 0);
 
         Armed(5);
         Enemy pulled = Make(EnemyType.Enemy01, 0, 2);

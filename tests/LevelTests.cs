@@ -224,6 +224,12 @@ public class LevelTests : GameTest
         Wait(2.1f);
         Assert.Null(Find("UIMananger/view_game/prompt_lastWave"));
 
+        // A level with more waves than enemies sends one enemy a wave.
+        Launch();
+        WelneLor.ConfigLoadManager.levelConfig.GetData(1).Number = 100;
+        StartLevel();
+        Assert.True(RunUntil(() => EnemyManager.Instance.activeEnemyCount > 0, 3));
+
         Launch();
         Data.UNLOCK_LEVEL_COUNT = 5;
         StartLevel();
@@ -232,5 +238,27 @@ public class LevelTests : GameTest
         Assert.Null(Find("UIMananger/view_game/prompt_lastWave"));
         // The boss has a hundred times the plane's attack.
         Assert.True(RunUntil(() => EnemyManager.Instance._enemysCache.Any(e => e.GetComponentInChildren<Text>().text == "1K"), 10));
+    }
+
+    [Fact]
+    public void ALevelAfterALeftOneEndsWhenItsLastEnemiesDieWhileThePlaneIsDown()
+    {
+        Launch();
+        Data.UNLOCK_LEVEL_COUNT = 4;
+        StartLevel();
+        Click("UIMananger/view_game/bt_set");
+        Click("UIMananger/view_set/panel/home");
+        StartLevel();
+        PlayerManager.Instance.player.hpBody.SetActive(false);
+        Assert.True(RunUntil(() => Find("UIMananger/view_game/prompt_lastWave") != null, 120));
+        PlayerManager.Instance.SetShot(false);
+        Wait(6);
+        // The plane is hit as the last enemies die; the level ends once it is revived.
+        LevelManager.Instance.HitPlayer();
+        EnemyManager.Instance.ClearAllEnemy();
+        Assert.True(RunUntil(() => Find("UIMananger/view_revive/bt_revive") != null, 3));
+        Wait(0.5f);
+        Click("UIMananger/view_revive/bt_revive");
+        Assert.True(RunUntil(() => Find(Over + "level_win/text_level_win") != null, 5));
     }
 }

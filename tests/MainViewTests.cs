@@ -136,8 +136,8 @@ public class MainViewTests : GameTest
         Click(W + "bt_property_up_2");
         Assert.Equal(49, w.PROPERTY_EARNINGS_LV);
         Assert.Equal("500", w.PROPERTY_SELL_PRICE);
-        // armsConfig has no firepower7: type 7's attack reads 0.
-        Assert.Equal("0", PlayerManager.Instance.GetConfigWuQi(7, 1).atk);
+        // Type 7 reads its own firepower column.
+        Assert.Equal("5", PlayerManager.Instance.GetConfigWuQi(7, 1).atk);
         Assert.Equal("1", PlayerManager.Instance.GetConfigWuQi(7, 1).shotSpeed);
     }
 

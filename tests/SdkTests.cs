@@ -3,6 +3,7 @@
  * JSON, the ads per view and the example config tables.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -118,6 +119,23 @@ public class SdkTests : GameTest
         Assert.Equal(new[] { 1, 2 }, example.dict.Keys);
         Assert.Equal("second", example.GetData(2).name);
         Assert.Equal(2, example.GetData(2).level);
+    }
+
+    [Fact]
+    public void TablesReadTheirDecimalsWithADotInAnyCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            PlayerConfigManager players = new PlayerConfigManager();
+            players.LoadData();
+            Assert.Equal(0.525f, players.GetData(2).shotSpeed);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -81,6 +81,10 @@ namespace WelneLor
             }
             
             XmlNode root = doc.DocumentElement;
+            if (root == null)
+            {
+                return new List<T>();
+            }
             XmlNodeList list = root.ChildNodes;
 
             //创建读取器对象
@@ -123,8 +127,8 @@ namespace WelneLor
                         }
                         else if (info.FieldType == typeof(float))
                         {
-                            // Parsing follows the current culture's number format.
-                            info.SetValue(data, float.Parse(atrValue));
+                            // The tables write decimals with a dot, whatever the device's culture.
+                            info.SetValue(data, float.Parse(atrValue, System.Globalization.CultureInfo.InvariantCulture));
                         }
                         else if (info.FieldType == typeof(string))
                         {
