@@ -10,19 +10,19 @@ public class Border : MonoBehaviour
 
         string name = _tempColliderTransform.name;
 
-        if (name.Contains("EnemyBullet") || name.Contains("PlayerBullet"))
+        if (name.Contains("EnemyBullet") || name.Contains(Enemy.NAME_PLAYER_BULLET))
         {
-            UbhBullet _enemyBullet = _tempColliderTransform.parent.GetComponentInParent<UbhBullet>();
-            if (_enemyBullet != null)
+            UbhBullet bullet = _tempColliderTransform.parent.GetComponentInParent<UbhBullet>();
+            if (bullet != null)
             {
-                UbhObjectPool.instance.ReleaseBullet(_enemyBullet, false);
+                UbhObjectPool.instance.ReleaseBullet(bullet, false);
             }
             else
             {
-                _enemyBullet = _tempColliderTransform.GetComponentInParent<UbhBullet>();
-                if (_enemyBullet != null && _enemyBullet.m_desDistance == 0)
+                bullet = _tempColliderTransform.GetComponentInParent<UbhBullet>();
+                if (bullet != null && bullet.m_desDistance == 0)
                 {
-                    UbhObjectPool.instance.ReleaseBullet(_enemyBullet, false);
+                    UbhObjectPool.instance.ReleaseBullet(bullet, false);
                 }
             }
         }

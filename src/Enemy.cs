@@ -55,7 +55,7 @@ public class Enemy : MonoBehaviourBase
     private bool _moveTemptation;
     private Vector3 _direction_moveTemptation = Vector3.zero;
 
-    CircleCollider2D t_followCache;
+    CircleCollider2D _followCollider;
 
     float _tempSpeed;
     float _tempRotSpeed;
@@ -282,16 +282,16 @@ public class Enemy : MonoBehaviourBase
             {
                 _bigLv--;
 
-                var t_num = 2;
+                var t_splitCount = 2;
                 if (_type == EnemyType.Enemy12)
                 {
                     LevelManager.Instance.AddEnemyTotalCount(_bigLv);
-                    t_num = 3;
+                    t_splitCount = 3;
                 }
 
-                for (int i = 0; i < t_num; i++)
+                for (int i = 0; i < t_splitCount; i++)
                 {
-                    EnemyManager.Instance.Create(_type, transform.position, _bigLv, _maxHp / 2, EnemyManager.Instance.GetRandomDirection(_type == EnemyType.Enemy03 ? true : false));
+                    EnemyManager.Instance.Create(_type, transform.position, _bigLv, _maxHp / 2, EnemyManager.Instance.GetRandomDirection(_type == EnemyType.Enemy03));
                 }
             }
             else
@@ -463,26 +463,26 @@ public class Enemy : MonoBehaviourBase
 
     private int CheckColorLv(BigInteger p_hp)
     {
-        int tmp = 1;
+        int t_colorLv = 1;
         var playerAtk = LevelManager.Instance.player_atk;
         if (p_hp > playerAtk * 100)
         {
-            tmp = 5;
+            t_colorLv = 5;
         }
         else if (p_hp > playerAtk * 80)
         {
-            tmp = 4;
+            t_colorLv = 4;
         }
         else if (p_hp > playerAtk * 50)
         {
-            tmp = 3;
+            t_colorLv = 3;
         }
         else if (p_hp > playerAtk * 20)
         {
-            tmp = 2;
+            t_colorLv = 2;
         }
 
-        return tmp;
+        return t_colorLv;
     }
 
     private void SetColor(BigInteger p_hp)
@@ -555,43 +555,43 @@ public class Enemy : MonoBehaviourBase
         _maxHp = p_hp;
         SetHp(p_hp);
         _bigLv = p_bigLv;
-        var tmp = 1f;
+        var t_scale = 1f;
         switch (_bigLv)
         {
             case 1:
-                tmp = 0.42f;
+                t_scale = 0.42f;
                 _moveSpeed = _moveSpeed * 1f;
                 break;
             case 2:
-                tmp = 0.5f;
+                t_scale = 0.5f;
                 if (_type != EnemyType.Enemy04)
                 {
                     _moveSpeed = _moveSpeed * 0.7f;
                 }
                 break;
             case 3:
-                tmp = 0.6f;
+                t_scale = 0.6f;
                 if (_type != EnemyType.Enemy04)
                 {
                     _moveSpeed = _moveSpeed * 0.6f;
                 }
                 break;
             case 4:
-                tmp = 0.7f;
+                t_scale = 0.7f;
                 if (_type != EnemyType.Enemy04)
                 {
                     _moveSpeed = _moveSpeed * 0.5f;
                 }
                 break;
             case 5:
-                tmp = 1f;
+                t_scale = 1f;
                 if (_type != EnemyType.Enemy04)
                 {
                     _moveSpeed = _moveSpeed * 0.42f;
                 }
                 break;
         }
-        transform.localScale = new Vector3(tmp, tmp, 1);
+        transform.localScale = new Vector3(t_scale, t_scale, 1);
         _moveSpeedRecord = _moveSpeed;
         if (_direction == Vector3.zero)
         {
@@ -626,9 +626,9 @@ public class Enemy : MonoBehaviourBase
     {
         if (transform.parent == null)
         {
-            if (t_followCache != null)
+            if (_followCollider != null)
             {
-                t_followCache = null;
+                _followCollider = null;
             }
 
             if (transform.position.x < God.Instance.MIN_WORLD.x)
@@ -678,11 +678,11 @@ public class Enemy : MonoBehaviourBase
         }
         else if (followTarget != null)
         {
-            if (t_followCache == null)
+            if (_followCollider == null)
             {
-                t_followCache = _bodyCollider.GetComponent<CircleCollider2D>();
+                _followCollider = _bodyCollider.GetComponent<CircleCollider2D>();
             }
-            transform.position = followTarget.position + followTarget.up * t_followCache.radius * transform.lossyScale.x;
+            transform.position = followTarget.position + followTarget.up * _followCollider.radius * transform.lossyScale.x;
         }
     }
 
@@ -715,35 +715,35 @@ public class Enemy : MonoBehaviourBase
             {
                 var t_fuwuqi = GameDataManager.Instance.gameData.FUWUQI_POOL[GameDataManager.Instance.gameData.FUWUQI_ID];
                 var t_fuwuqiConfig = PlayerManager.Instance.GetConfigWuQi(t_fuwuqi.PROPERTY_TYPE, t_fuwuqi.PROPERTY_ATK_LV);
-                var a = new BigInteger(t_fuwuqiConfig.atk);
+                var t_atk = new BigInteger(t_fuwuqiConfig.atk);
                 if (c.name.Contains("001"))
                 {
                     needDeactive = false;
-                    Hurt(a);
+                    Hurt(t_atk);
                     _direction.y = Mathf.Abs(_direction.y);
                 }
                 else if (c.name.Contains("002"))
                 {
                     EffectManager.Instance.Play("WuQi002Bomb", c.transform.position + new Vector3(Random.Range(-0.2f, 0.2f), Random.Range(0f, 0.4f), 0));
                     AudioManager.Instance.Play("WuQi002Bomb", null);
-                    Hurt(a);
+                    Hurt(t_atk);
                 }
                 else if (c.name.Contains("003"))
                 {
                     AudioManager.Instance.Play("Sound_biubiulaser", null, 0.1f);
-                    Hurt(a);
+                    Hurt(t_atk);
                 }
                 else if (c.name.Contains("004"))
                 {
-                    Hurt(a);
+                    Hurt(t_atk);
                 }
                 else if (c.name.Contains("005"))
                 {
                     needDeactive = false;
-                    var t_1 = c.transform.GetComponentInParent<UbhBullet>();
-                    DelayBulletRecyle.Get(t_1);
+                    var t_bullet = c.transform.GetComponentInParent<UbhBullet>();
+                    DelayBulletRecyle.Get(t_bullet);
                     (c as CircleCollider2D).radius = 1.5f;
-                    Hurt(a);
+                    Hurt(t_atk);
                 }
                 else if (c.name.Contains("006"))
                 {
@@ -753,10 +753,10 @@ public class Enemy : MonoBehaviourBase
                 else if (c.name.Contains("008"))
                 {
                     needDeactive = false;
-                    var t_1 = c.transform.GetComponentInParent<UbhBullet>();
-                    DelayBulletRecyle.Get(t_1);
+                    var t_bullet = c.transform.GetComponentInParent<UbhBullet>();
+                    DelayBulletRecyle.Get(t_bullet);
                     (c as CircleCollider2D).radius = 2f;
-                    Hurt(a);
+                    Hurt(t_atk);
                     _moveTemptation = true;
                     var y = transform.position.y - PlayerManager.Instance.player.transform.position.y;
                     var x = transform.position.x - PlayerManager.Instance.player.transform.position.x;
@@ -794,10 +794,10 @@ public class Enemy : MonoBehaviourBase
                 else if (c.name.Contains("009"))
                 {
                     needDeactive = false;
-                    var t_1 = c.transform.GetComponentInParent<UbhBullet>();
-                    DelayBulletRecyle.Get(t_1);
+                    var t_bullet = c.transform.GetComponentInParent<UbhBullet>();
+                    DelayBulletRecyle.Get(t_bullet);
                     (c as CircleCollider2D).radius = 2f;
-                    Hurt(a);
+                    Hurt(t_atk);
                     _moveStop = true;
 
                     if (IsInvoking(nameof(ResetMoveStop)))

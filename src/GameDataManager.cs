@@ -20,7 +20,7 @@ public class GameDataManager : MonoBehaviour
     public FreeEventListener event_money_state = new FreeEventListener();
     private string dataFileName = "PlaneData8.dat";
 
-    private XmlSaver xs = new XmlSaver();
+    private XmlSaver xmlSaver = new XmlSaver();
 
     public void Awake()
     {
@@ -36,33 +36,33 @@ public class GameDataManager : MonoBehaviour
         // holding 0; with a single candidate the random index is always 0.
         if (gameData.FUWUQI_POOL == null || gameData.FUWUQI_POOL.Count <= 0)
         {
-            int[] firstHasList = new int[] { 2 };
+            int[] firstTypeList = new int[] { 2 };
 
-            gameData.FUWUQI_POOL = new System.Collections.Generic.List<FuWuQiProperty>() { new FuWuQiProperty(firstHasList[UnityEngine.Random.Range(0, firstHasList.Length - 1)],  new int[1]) };
+            gameData.FUWUQI_POOL = new System.Collections.Generic.List<FuWuQiProperty>() { new FuWuQiProperty(firstTypeList[UnityEngine.Random.Range(0, firstTypeList.Length - 1)],  new int[1]) };
         }
     }
 
     public void Save( )
     {
         string filePath = GetDataPath() + "/" + dataFileName;
-        string gameDataStr = xs.SerializeObject(gameData, typeof(GameData));
-        xs.CreateXML(filePath, gameDataStr);
+        string gameDataStr = xmlSaver.SerializeObject(gameData, typeof(GameData));
+        xmlSaver.CreateXML(filePath, gameDataStr);
     }
 
     public void Load()
     {
         string filePath = GetDataPath() + "/" + dataFileName;
-        if (xs.hasFile(filePath))
+        if (xmlSaver.hasFile(filePath))
         {
-            string gameDataStr = xs.LoadXML(filePath);
-            GameData gn = xs.DeserializeObject(gameDataStr, typeof(GameData)) as GameData;
-            if (gn.key == gameData.key)
+            string gameDataStr = xmlSaver.LoadXML(filePath);
+            GameData loadedData = xmlSaver.DeserializeObject(gameDataStr, typeof(GameData)) as GameData;
+            if (loadedData.key == gameData.key)
             {
-                gameData = gn;
+                gameData = loadedData;
             }
             else
             {
-                gameData = gn;
+                gameData = loadedData;
             }
         }
         else if (gameData != null)

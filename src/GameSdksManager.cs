@@ -48,8 +48,8 @@ public class GameSdksManager : MonoBehaviour {
             fb = true;
             FBGetAPPLinkUrl();
 
-        }, (isUnityShutDown) => {
-            Debug.Log("FB OnHideUnity： " + isUnityShutDown);
+        }, (isUnityShown) => {
+            Debug.Log("FB OnHideUnity： " + isUnityShown);
         });
     }
 

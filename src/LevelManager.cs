@@ -343,21 +343,21 @@ public class LevelManager : MonoBehaviour
 
     private void ResetEnemyCreateTarget()
     {
-        int p_count = Mathf.Max(1, _enemy_init_pool.Count / _levelConfig.Number);
-        _enemyCreateTargetIndex += p_count;
-        if (_enemyCreateTargetIndex >= _enemy_init_pool.Count || _enemyCreateTargetIndex + p_count >= _enemy_init_pool.Count)
+        int wave_size = Mathf.Max(1, _enemy_init_pool.Count / _levelConfig.Number);
+        _enemyCreateTargetIndex += wave_size;
+        if (_enemyCreateTargetIndex >= _enemy_init_pool.Count || _enemyCreateTargetIndex + wave_size >= _enemy_init_pool.Count)
         {
             _enemyCreateTargetIndex = _enemy_init_pool.Count;
-            View_game.Instance.ShowPrompt(_levelConfig.bossid == 0 ? false : true);
+            View_game.Instance.ShowPrompt(_levelConfig.bossid != 0);
         }
     }
 
     private void InitEnemyInfo()
     {
-        BigInteger p_count = new BigInteger(0);
+        BigInteger hp_sum = new BigInteger(0);
         BigInteger hp_total = new BigInteger(_levelConfig.blood_total);
 
-        while (p_count < hp_total)
+        while (hp_sum < hp_total)
         {
             Vector3 positon = Vector3.zero;
             switch (UnityEngine.Random.Range(0, 4))
@@ -380,7 +380,7 @@ public class LevelManager : MonoBehaviour
             BigInteger blood_low = new BigInteger(_levelConfig.blood_low);
             BigInteger blood_high = new BigInteger(_levelConfig.blood_high);
             BigInteger temp_blood = blood_low + (blood_high - blood_low) / UnityEngine.Random.Range(1, 10);
-            p_count += temp_blood;
+            hp_sum += temp_blood;
             AddEnemyInfo(0, new EnemyCreateInfo(type, temp_blood, bigIndex, positon));
         }
 

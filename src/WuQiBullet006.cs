@@ -8,8 +8,8 @@ public class WuQiBullet006 : MonoBehaviour {
 	List<Enemy> _enemys = new List<Enemy>();
 	void OnEnable() {
 		FuWuQiProperty wuqi = GameDataManager.Instance.gameData.FUWUQI_POOL[GameDataManager.Instance.gameData.FUWUQI_ID];
-		ConfigFuWuQi cwq = PlayerManager.Instance.GetConfigWuQi (wuqi.PROPERTY_TYPE, wuqi.PROPERTY_ATK_LV);
-		_atk = new BigInteger (cwq.atk);
+		ConfigFuWuQi wuqiConfig = PlayerManager.Instance.GetConfigWuQi (wuqi.PROPERTY_TYPE, wuqi.PROPERTY_ATK_LV);
+		_atk = new BigInteger (wuqiConfig.atk);
 
 		StartCoroutine(UpdateAI());
 	}
