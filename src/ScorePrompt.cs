@@ -29,9 +29,9 @@ public class ScorePrompt : MonoBehaviour
         // between −1 and 3.
         if (UnityEngine.Random.Range(0, 100) > 50) { _dis_min *= -1; }
         if (UnityEngine.Random.Range(0, 100) > 50) { _dis_max *= -1; }
-        Vector3 p = new Vector3(UnityEngine.Random.Range(_dis_min, _dis_max), UnityEngine.Random.Range(_dis_min, _dis_max), UnityEngine.Random.Range(_dis_min, _dis_max));
+        Vector3 offset = new Vector3(UnityEngine.Random.Range(_dis_min, _dis_max), UnityEngine.Random.Range(_dis_min, _dis_max), UnityEngine.Random.Range(_dis_min, _dis_max));
 
-        iTween.MoveTo(gameObject, iTween.Hash("position", transform.position + p, "islocal", true, "time", 0.5f, "oncomplete", "OnDoneMove", "oncompletetarget", gameObject));
+        iTween.MoveTo(gameObject, iTween.Hash("position", transform.position + offset, "islocal", true, "time", 0.5f, "oncomplete", "OnDoneMove", "oncompletetarget", gameObject));
     }
 
     private void OnDoneMove()
@@ -41,8 +41,7 @@ public class ScorePrompt : MonoBehaviour
 
     private void OnFadeUpdate(object p_value)
     {
-        float p = (float)p_value;
-        _text.alpha = p;
+        _text.alpha = (float)p_value;
     }
 
     private void OnFadeToComplete()

@@ -28,8 +28,7 @@ public class WuQi003 : WuQi {
 		Trigger2DEventListener.Get (warningRange).mTriggerEnter += WarningTriggerEnter;
 		Trigger2DEventListener.Get (warningRange).mTriggerExit += WarningTriggerExit;
 
-		RuntimeAnimatorController ac = m_animator.runtimeAnimatorController;
-		AnimationClip[] clips = ac.animationClips;
+		AnimationClip[] clips = m_animator.runtimeAnimatorController.animationClips;
 		for (int i = 0; i < clips.Length; i++) {
 			if (clips [i].name == "wuqi003_xiaofeiji") {
 				AnimationEvent evt = new AnimationEvent();
@@ -60,32 +59,32 @@ public class WuQi003 : WuQi {
 
 	public override void WuQiActive(bool p_active) {
 		int powLv = GameDataManager.Instance.gameData.FUWUQI_POOL [GameDataManager.Instance.gameData.FUWUQI_ID].PROPERTY_STRENGTH_LV;
-		float atkScale = 0.1f;
+		float shotDelay = 0.1f;
 		if (powLv >= 32) {
 			_atkCD = 2f;
-			atkScale = 0.3f;
+			shotDelay = 0.3f;
 		} else if (powLv >= 24) {
 			_atkCD = 2.5f;
-			atkScale = 0.5f;
+			shotDelay = 0.5f;
 		}else if (powLv >= 16) {
 			_atkCD = 3f;
-			atkScale = 0.7f;
+			shotDelay = 0.7f;
 		}else if (powLv >= 8) {
 			_atkCD = 4f;
-			atkScale = 0.9f;
+			shotDelay = 0.9f;
 		}else{
 			_atkCD = 5f;
-			atkScale = 1.1f;
+			shotDelay = 1.1f;
 		}
 
-		shotCtrl01.m_shotList [0].m_afterDelay = atkScale;
-		shotCtrl02.m_shotList [0].m_afterDelay = atkScale;
-		shotCtrl03.m_shotList [0].m_afterDelay = atkScale;
-		shotCtrl04.m_shotList [0].m_afterDelay = atkScale;
-        shotCtrl05.m_shotList[0].m_afterDelay = atkScale;
-        shotCtrl06.m_shotList[0].m_afterDelay = atkScale;
-        shotCtrl07.m_shotList[0].m_afterDelay = atkScale;
-        shotCtrl08.m_shotList[0].m_afterDelay = atkScale;
+		shotCtrl01.m_shotList [0].m_afterDelay = shotDelay;
+		shotCtrl02.m_shotList [0].m_afterDelay = shotDelay;
+		shotCtrl03.m_shotList [0].m_afterDelay = shotDelay;
+		shotCtrl04.m_shotList [0].m_afterDelay = shotDelay;
+        shotCtrl05.m_shotList[0].m_afterDelay = shotDelay;
+        shotCtrl06.m_shotList[0].m_afterDelay = shotDelay;
+        shotCtrl07.m_shotList[0].m_afterDelay = shotDelay;
+        shotCtrl08.m_shotList[0].m_afterDelay = shotDelay;
 
         activeState = p_active;
 		if (p_active) {
@@ -150,17 +149,17 @@ public class WuQi003 : WuQi {
 		}
 	}
 
-	public Vector3 LookTargetAngle(Transform playerTrans, Vector3 targetPos) {
-		float dx = targetPos.x - playerTrans.transform.position.x;
-		float dy = targetPos.y - playerTrans.transform.position.y;
-		float rotateAngle1 = Mathf.Atan2 (dy, dx) * 180 / Mathf.PI;
-		rotateAngle1 -= 90f;
-		float roleAngle = playerTrans.eulerAngles.z;
-		float rotateAngle = rotateAngle1 - roleAngle;
+	public Vector3 LookTargetAngle(Transform wuqiTrans, Vector3 targetPos) {
+		float dx = targetPos.x - wuqiTrans.position.x;
+		float dy = targetPos.y - wuqiTrans.position.y;
+		float targetAngle = Mathf.Atan2 (dy, dx) * 180 / Mathf.PI;
+		targetAngle -= 90f;
+		float wuqiAngle = wuqiTrans.eulerAngles.z;
+		float rotateAngle = targetAngle - wuqiAngle;
 		if (rotateAngle > 180) {
 			rotateAngle -= 360;
 		}
-		return new Vector3 (0, 0, playerTrans.eulerAngles.z + rotateAngle);
+		return new Vector3 (0, 0, wuqiTrans.eulerAngles.z + rotateAngle);
 	}
 
 	void Update() {
