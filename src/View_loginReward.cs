@@ -48,7 +48,7 @@ public class View_loginReward : MonoBehaviour
             if (GameDataManager.Instance.gameData.TIME_DAY_LOGIN.Date != DateTime.Now.Date)
             {
                 WuQiType wuQiType = PlayerManager.Instance.RandomGetWuQi();
-                List<int> randIndex = new List<int>();
+                List<int> hasProperty_list = new List<int>();
 
                 int rand_star = UnityEngine.Random.Range(0, 100);
                 int count = 3;
@@ -58,15 +58,15 @@ public class View_loginReward : MonoBehaviour
                     for (int i = 0; i < count; i++)
                     {
                         int rand = UnityEngine.Random.Range(0, randomPros.Count);
-                        randIndex.Add(randomPros[rand]);
+                        hasProperty_list.Add(randomPros[rand]);
                         randomPros.RemoveAt(rand);
                     }
                 }
                 else
                 {
-                    randIndex.Add(0);
+                    hasProperty_list.Add(0);
                 }
-                GameDataManager.Instance.gameData.REWARD_DAY7_WUQI = new FuWuQiProperty((int)wuQiType, randIndex.ToArray());
+                GameDataManager.Instance.gameData.REWARD_DAY7_WUQI = new FuWuQiProperty((int)wuQiType, hasProperty_list.ToArray());
 
                 GameDataManager.Instance.Save();
             }
@@ -102,12 +102,12 @@ public class View_loginReward : MonoBehaviour
         }
 
         var goldConfig = ConfigLoadManager.goldConfig.GetData(GameDataManager.Instance.gameData.FUWUQI_POOL[GameDataManager.Instance.gameData.FUWUQI_ID].PROPERTY_EARNINGS_LV);
-        counts[0].text = God.Instance.BigIntToString(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 2)));
-        counts[1].text = God.Instance.BigIntToString(new BigInteger((long)(goldConfig.glod_gain * 60 * 24)));
+        counts[0].text = God.Instance.BigIntToString(new BigInteger(goldConfig.glod_gain * 60 * 24 / 2));
+        counts[1].text = God.Instance.BigIntToString(new BigInteger(goldConfig.glod_gain * 60 * 24));
         counts[2].text = "x1";
-        counts[3].text = God.Instance.BigIntToString(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 * 2)));
+        counts[3].text = God.Instance.BigIntToString(new BigInteger(goldConfig.glod_gain * 60 * 24 * 2));
         counts[4].text = "x2";
-        counts[5].text = God.Instance.BigIntToString(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 * 3)));
+        counts[5].text = God.Instance.BigIntToString(new BigInteger(goldConfig.glod_gain * 60 * 24 * 3));
         icon_day7.SetIcon((WuQiType)GameDataManager.Instance.gameData.REWARD_DAY7_WUQI.PROPERTY_TYPE);
 
         bt_get.SetActive(!GameDataManager.Instance.gameData.DAY_GETED);
@@ -132,28 +132,28 @@ public class View_loginReward : MonoBehaviour
         switch (GameDataManager.Instance.gameData.DAY_LOGIN)
         {
             case 1:
-                View_getWuQi.Instance.Set_gold(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 2)));
-                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 2))).ToString();
+                View_getWuQi.Instance.Set_gold(new BigInteger(goldConfig.glod_gain * 60 * 24 / 2));
+                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger(goldConfig.glod_gain * 60 * 24 / 2)).ToString();
                 break;
             case 2:
-                View_getWuQi.Instance.Set_gold(new BigInteger((long)(goldConfig.glod_gain * 60 * 24)));
-                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger((long)(goldConfig.glod_gain * 60 * 24))).ToString();
+                View_getWuQi.Instance.Set_gold(new BigInteger(goldConfig.glod_gain * 60 * 24));
+                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger(goldConfig.glod_gain * 60 * 24)).ToString();
                 break;
             case 3:
                 View_getWuQi.Instance.Set_box(1);
                 GameDataManager.Instance.gameData.BOX_COUNT++;
                 break;
             case 4:
-                View_getWuQi.Instance.Set_gold(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 * 2)));
-                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger((long)(goldConfig.glod_gain * 60 * 24 * 2))).ToString();
+                View_getWuQi.Instance.Set_gold(new BigInteger(goldConfig.glod_gain * 60 * 24 * 2));
+                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger(goldConfig.glod_gain * 60 * 24 * 2)).ToString();
                 break;
             case 5:
                 View_getWuQi.Instance.Set_box(2);
                 GameDataManager.Instance.gameData.BOX_COUNT += 2;
                 break;
             case 6:
-                View_getWuQi.Instance.Set_gold(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 * 3)));
-                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger((long)(goldConfig.glod_gain * 60 * 24 * 3))).ToString();
+                View_getWuQi.Instance.Set_gold(new BigInteger(goldConfig.glod_gain * 60 * 24 * 3));
+                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger(goldConfig.glod_gain * 60 * 24 * 3)).ToString();
                 break;
             case 7:
                 View_getWuQi.Instance.Set_fuWuQi(GameDataManager.Instance.gameData.REWARD_DAY7_WUQI);

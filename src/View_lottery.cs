@@ -45,8 +45,8 @@ public class View_lottery : MonoBehaviour
         var goldConfig = ConfigLoadManager.goldConfig.GetData(GameDataManager.Instance.gameData.FUWUQI_POOL[GameDataManager.Instance.gameData.FUWUQI_ID].PROPERTY_EARNINGS_LV);
 
         counts[0].text = "x1"; //倍数
-        counts[1].text = God.Instance.BigIntToString(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 3)));
-        counts[2].text = God.Instance.BigIntToString(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 2)));
+        counts[1].text = God.Instance.BigIntToString(new BigInteger(goldConfig.glod_gain * 60 * 24 / 3));
+        counts[2].text = God.Instance.BigIntToString(new BigInteger(goldConfig.glod_gain * 60 * 24 / 2));
         counts[3].text = "x2"; //倍数
 
         selected.SetActive(false);
@@ -127,12 +127,12 @@ public class View_lottery : MonoBehaviour
                 GameDataManager.Instance.gameData.BOX_COUNT++;
                 break;
             case 1:
-                View_getWuQi.Instance.Set_gold(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 3)));
-                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 3))).ToString();
+                View_getWuQi.Instance.Set_gold(new BigInteger(goldConfig.glod_gain * 60 * 24 / 3));
+                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger(goldConfig.glod_gain * 60 * 24 / 3)).ToString();
                 break;
             case 2:
-                View_getWuQi.Instance.Set_gold(new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 2)));
-                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger((long)(goldConfig.glod_gain * 60 * 24 / 2))).ToString();
+                View_getWuQi.Instance.Set_gold(new BigInteger(goldConfig.glod_gain * 60 * 24 / 2));
+                GameDataManager.Instance.gameData.GOLD_COUNT = (new BigInteger(GameDataManager.Instance.gameData.GOLD_COUNT) + new BigInteger(goldConfig.glod_gain * 60 * 24 / 2)).ToString();
                 break;
             case 3:
                 View_getWuQi.Instance.Set_box(2);

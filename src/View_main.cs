@@ -528,13 +528,13 @@ public class View_main : MonoBehaviourBase, IEnhancedScrollerDelegate {
             time = new TimeSpan(24, 0, 0);
         }
 
-        TimeSpan time2 = new TimeSpan(24, 0, 0) - time;
+        TimeSpan time_left = new TimeSpan(24, 0, 0) - time;
 
-        riChangShouYi_time.text = string.Format("{0}:{1}", time2.Hours.ToString("00"), time2.Minutes.ToString("00"));
+        riChangShouYi_time.text = string.Format("{0}:{1}", time_left.Hours.ToString("00"), time_left.Minutes.ToString("00"));
         riChangShouYi_bar01.fillAmount = (float)time.TotalMinutes / (24 * 60);
 
         GoldConfig config = ConfigLoadManager.goldConfig.GetData(GameDataManager.Instance.gameData.FUWUQI_POOL[GameDataManager.Instance.gameData.FUWUQI_ID].PROPERTY_EARNINGS_LV);
-        BigNumber.BigInteger gold_count = (BigNumber.BigInteger)(config.glod_gain / 6 * (int)(time.TotalSeconds / 10));
+        BigNumber.BigInteger gold_count = config.glod_gain / 6 * (int)(time.TotalSeconds / 10);
         riChangShouYi_gold.text = God.Instance.BigIntToString(gold_count);
 
         riChangShouYi_bar02.Reset();
@@ -559,8 +559,7 @@ public class View_main : MonoBehaviourBase, IEnhancedScrollerDelegate {
         }
 
         GoldConfig config = ConfigLoadManager.goldConfig.GetData(GameDataManager.Instance.gameData.FUWUQI_POOL[GameDataManager.Instance.gameData.FUWUQI_ID].PROPERTY_EARNINGS_LV);
-        BigNumber.BigInteger gold_count = (BigNumber.BigInteger)(config.glod_gain / 6 * (int)(time.TotalSeconds / 10));
-        return gold_count;
+        return config.glod_gain / 6 * (int)(time.TotalSeconds / 10);
     }
 
     void GetShouYiGold(int p_bei)
@@ -763,7 +762,7 @@ public class View_main : MonoBehaviourBase, IEnhancedScrollerDelegate {
                 case 2:
                     gold_config = ConfigLoadManager.goldConfig.GetData(wuQiProperty.PROPERTY_COST_LV);
                     text_property_lv[i].text = string.Format(God.Instance.GetString(11) + "(Lv.{0})", wuQiProperty.PROPERTY_COST_LV);
-                    text_property_count[i].text = God.Instance.BigIntToString(new BigNumber.BigInteger((long)gold_config.glod_value));
+                    text_property_count[i].text = God.Instance.BigIntToString(new BigNumber.BigInteger(gold_config.glod_value));
                     
                     if (wuQiProperty.PROPERTY_COST_LV >= ConfigLoadManager.goldConfig.dict.Count)
                     {
@@ -775,7 +774,7 @@ public class View_main : MonoBehaviourBase, IEnhancedScrollerDelegate {
                 case 3:
                     gold_config = ConfigLoadManager.goldConfig.GetData(wuQiProperty.PROPERTY_EARNINGS_LV);
                     text_property_lv[i].text = string.Format(God.Instance.GetString(13) + "(Lv.{0})", wuQiProperty.PROPERTY_EARNINGS_LV);
-                    text_property_count[i].text = God.Instance.BigIntToString(new BigNumber.BigInteger((long)gold_config.glod_gain));
+                    text_property_count[i].text = God.Instance.BigIntToString(new BigNumber.BigInteger(gold_config.glod_gain));
                     
                     if (wuQiProperty.PROPERTY_EARNINGS_LV >= ConfigLoadManager.goldConfig.dict.Count)
                     {

@@ -68,7 +68,7 @@ public class View_over : MonoBehaviour
         UGUIEventListener.Get(bt_money_get).onPointerClick += Click_GetMoney_Callback;
         UGUIEventListener.Get(bt_money_close).onPointerClick += Click_close_moneyViewCallback;
 
-        if ((float)Screen.width / (float)Screen.height > 0.7)
+        if ((float)Screen.width / Screen.height > 0.7)
         {
             t_bWidth = Screen.width * 0.45f;
             t_bHeight = 250f * (t_bWidth / 300f);
