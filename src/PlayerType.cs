@@ -1,5 +1,5 @@
 /*
- * Two player slots; the trailing comma after Player2 adds no member.
+ * Two player slots.
  */
 using UnityEngine;
 
