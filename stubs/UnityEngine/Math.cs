@@ -156,7 +156,6 @@ namespace UnityEngine
     {
         private static System.Random _random = new System.Random();
 
-
         public static void InitState(int seed) { _random = new System.Random(seed); }
         public static int Range(int min, int max) { return max > min ? _random.Next(min, max) : min; }
         public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
